@@ -1,0 +1,87 @@
+using System;
+using System.Drawing;
+namespace PIMControls {
+	/// <summary>
+	/// Marker drawn to the left of an entry: a bitmap if one is given, otherwise a filled bar up to
+	/// 4 pixels wide and 4 pixels shorter than the box.
+	/// </summary>
+	public class Bullet {
+		private Rectangle bounds;
+		private Bitmap bitmap;
+		private Color color;
+		private Size bulletSize;
+		
+		public Bullet(Bitmap bitmap, Color color, Size totalSize) {
+			this.bounds = new Rectangle(0,0,totalSize.Width, totalSize.Height);
+			this.bitmap = bitmap;
+			this.color = color;
+			if(bitmap != null) {
+				this.bulletSize = new Size(Math.Min(this.bitmap.Width, this.bounds.Width), Math.Min(this.bitmap.Height, this.bounds.Height));
+			} else {
+				this.bulletSize = new Size(Math.Min(this.bounds.Width, 4), this.bounds.Height - 4);
+			}
+		}
+
+		/// <summary>
+		/// Centres the marker in its box and returns the width used, so the caller can move the
+		/// text to the right. It returns 0 when nothing was drawn, which with DRAW_ONLY_WHEN_ICON
+		/// happens whenever there is no bitmap.
+		/// </summary>
+		public int Draw(Graphics gfx, int leftOffset, int topOffset, BulletDrawMode drawMode)
+		{
+			if (drawMode == BulletDrawMode.ALWAYS_DRAW)
+			{
+				if (this.bitmap != null)
+				{
+					int x = this.bounds.Width / 2 - bulletSize.Width / 2 + leftOffset;
+					int y = this.bounds.Height / 2 - bulletSize.Height / 2 + topOffset;
+					// Centring uses the clamped bulletSize, but the image is drawn at full size,
+					// so a bitmap larger than the box spills over it.
+					gfx.DrawImage(
+						this.bitmap,
+						x,
+						y,
+						this.bitmap.Width,
+						this.bitmap.Height); // image + bullet coordinates
+				}
+				else
+				{
+					int x = this.bounds.Width / 2 - bulletSize.Width / 2 + leftOffset;
+					int y = this.bounds.Height / 2 - bulletSize.Height / 2 + topOffset;
+					gfx.FillRectangle(new SolidBrush(this.color), x, y, this.bulletSize.Width, this.bulletSize.Height);
+				}
+				return this.bounds.Width;
+			}
+			else if (drawMode == BulletDrawMode.DRAW_ONLY_WHEN_ICON)
+			{
+				if (this.bitmap != null)
+				{
+					int x = this.bounds.Width / 2 - bulletSize.Width / 2 + leftOffset;
+					int y = this.bounds.Height / 2 - bulletSize.Height / 2 + topOffset;
+					gfx.DrawImage(
+						this.bitmap,
+						x,
+						y,
+						this.bitmap.Width,
+						this.bitmap.Height); // image + bullet coordinates
+					return this.bounds.Width;
+				}
+			}
+			return 0;
+		}
+
+	
+		
+		public Rectangle Bounds {
+			get {
+				return this.bounds;
+			}
+		}
+		
+		public int Width {
+			get {
+				return this.bounds.Width;
+			}
+		}
+	}
+}

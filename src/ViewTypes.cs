@@ -1,0 +1,19 @@
+using System;
+
+namespace PIMControls
+{
+	/// <summary>
+	/// Type of calendar view
+	/// </summary>
+	public enum ViewTypes{ 
+		/// <summary>
+		/// Calendar pages are in detail view
+		/// </summary>
+		DETAILS, 
+		/// <summary>
+		/// Values beyond DETAILS have no description here.
+		/// </summary>
+		OVERVIEW, 
+		QUICK
+	}
+}
