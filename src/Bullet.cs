@@ -29,7 +29,7 @@ namespace PIMControls {
 		/// </summary>
 		public int Draw(Graphics gfx, int leftOffset, int topOffset, BulletDrawMode drawMode)
 		{
-			if (drawMode == BulletDrawMode.ALWAYS_DRAW)
+			if (drawMode == BulletDrawMode.DRAW_ICON_OR_SYMBOL)
 			{
 				if (this.bitmap != null)
 				{

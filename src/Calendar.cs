@@ -365,8 +365,11 @@ namespace PIMControls
 			// shows four columns.
 			start = DateTime.Today;
 			end = DateTime.Today.AddDays(3);
+			rm = new ResourceManager("PIMControls.Strings", typeof(Calendar).Assembly);
+			culture = CultureInfo.CurrentCulture;
 
 			Init();
+			UpdateLanguage();
 		}
         public Calendar(string uid, string headerText, ResourceManager rm, CultureInfo culture, ViewTypes viewType, DateTime start, DateTime end, bool showTimeLine, bool showScrollBar, bool showHolidayNames)
         {
@@ -2063,7 +2066,8 @@ namespace PIMControls
 			}
 			else if(viewType == ViewTypes.QUICK)
 			{
-				// insert a header
+				// insert a header, as wide as the appointment list above
+				todoPanel.Width = dayPanel.Width;
 				InPanelHeaderView dateHeader = new InPanelHeaderView(rm.GetString("TASKS", culture), todoPanel, yPos, dayHeaderBackColor1, dayHeaderBackColor2);
 				todoPanel.Controls.Add(dateHeader);
 				yPos += dateHeader.Height;
@@ -2411,6 +2415,9 @@ namespace PIMControls
 			// leaves this call out.
 			dayPanel.ResumeLayout(true);
 			Refresh();
+			// Refresh does not reach the tab page under Mono, which draws the weekday names.
+			if(calendarTab != null)
+				calendarTab.Invalidate();
 		}
 		#endregion
 

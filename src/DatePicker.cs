@@ -10,8 +10,6 @@ using System.Globalization;
 
 namespace PIMControls
 {
-    public delegate void TimeRangeChanged(DateTime start, DateTime end);
-
     public class DatePicker : UserControl
     {        
         TimeRangeChanged timeRangeChangedDelegate;
@@ -54,6 +52,7 @@ namespace PIMControls
 
         public DatePicker()
         {
+            InitializeComponent();
             this.culture = Thread.CurrentThread.CurrentCulture;
             this.AutoScroll = true;
 
@@ -297,6 +296,7 @@ namespace PIMControls
 
         public void UpdateLanguage()
         {
+            this.Refresh();
         }
 
         public void SetSelectedRange(DateTime first, DateTime last)
@@ -335,7 +335,7 @@ namespace PIMControls
 
         /// <summary>
         /// Only the weekday header uses this culture. Month titles and entry keys use the thread
-        /// culture. Setting it does not repaint.
+        /// culture. Setting it does not repaint; UpdateLanguage does.
         /// </summary>
         public System.Globalization.CultureInfo Culture
         {

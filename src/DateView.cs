@@ -74,6 +74,8 @@ namespace PIMControls
 			MouseUp += new MouseEventHandler(DayDate_MouseUp);
 			MouseMove += new MouseEventHandler(DayDate_MouseMove);
 			DoubleClick += new EventHandler(DayDate_DoubleClick);
+			MouseHover += new EventHandler(DateView_MouseHover);
+			MouseLeave += new EventHandler(DateView_MouseLeave);
 
 			//subject tooltip:
 			subjectTip = new CoolTip();
@@ -93,7 +95,7 @@ namespace PIMControls
 				bullet = new Bullet(iconBitmap, cDate.Color, new Size(Height, Height));
 			}
 
-			else if (this.viewType == ViewTypes.DAY)
+			else if (this.viewType == ViewTypes.DETAILED)
 			{
 				// In the day view the bullet matches one time line minus a 2 pixel margin, not the
 				// height of the view.
@@ -121,7 +123,7 @@ namespace PIMControls
 			Graphics g = e.Graphics;
 			Font f = hotState?hotFont:normalFont;
 
-			if (this.viewType == ViewTypes.DAY)//Mark with color
+			if (this.viewType == ViewTypes.DETAILED)//Mark with color
 			{
 				SolidBrush brush = new SolidBrush(cDate.Color);
 				g.DrawRectangle(Pens.Black, 0, 0, Width - 1, Height - 1);
@@ -199,7 +201,7 @@ namespace PIMControls
 
 			// Only writable dates in the day view can be resized; otherwise state keeps its
 			// earlier value.
-			if (cDate.WriteAccess && viewType == ViewTypes.DAY)
+			if (cDate.WriteAccess && viewType == ViewTypes.DETAILED)
 			{
 				// The bottom grip is checked first, so on a very short view it takes priority over
 				// the top one.
@@ -233,7 +235,7 @@ namespace PIMControls
 
 			if (e.Button == MouseButtons.Left)
 			{
-				if (this.viewType == ViewTypes.DAY)
+				if (this.viewType == ViewTypes.DETAILED)
 				{
 					if (this.state == ST_BOTTOM_RESIZE || this.state == ST_TOP_RESIZE)
 					{
@@ -276,7 +278,7 @@ namespace PIMControls
 			}
 
 			//Resize:
-			if (cDate.WriteAccess && viewType == ViewTypes.DAY)//bottom and top resize
+			if (cDate.WriteAccess && viewType == ViewTypes.DETAILED)//bottom and top resize
 			{
 				if (e.Y < Height && e.Y > Height - resizeAreaHeight)
 				{

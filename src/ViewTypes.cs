@@ -9,9 +9,9 @@ namespace PIMControls
 		/// <summary>
 		/// Calendar pages are in detail view
 		/// </summary>
-		DETAILS, 
+		DETAILED, 
 		/// <summary>
-		/// Values beyond DETAILS have no description here.
+		/// Values beyond DETAILED have no description here.
 		/// </summary>
 		OVERVIEW, 
 		QUICK
