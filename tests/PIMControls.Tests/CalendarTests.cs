@@ -241,16 +241,7 @@ namespace PIMControls.Tests
 					g.Clear(Color.White);
 					calendar.Print(g, new Rectangle(0, 0, 800, 1000));
 				}
-				Color orange = Color.Orange;
-				bool found = false;
-				for (int x = 0; x < page.Width && !found; x++)
-				{
-					for (int y = 0; y < page.Height && !found; y++)
-					{
-						found = page.GetPixel(x, y).ToArgb() == orange.ToArgb();
-					}
-				}
-				Assert.True(found);
+				Assert.True(Ui.Shows(page, Color.Orange));
 			}
 		}
 

@@ -20,21 +20,6 @@ namespace PIMControls.Tests
 			return new Point(picker.SideMargin + cell % 7 * column + column / 2, top + cell / 7 * row + row / 2);
 		}
 
-		static bool Shows(Bitmap screen, Color color)
-		{
-			for (int x = 0; x < screen.Width; x++)
-			{
-				for (int y = 0; y < screen.Height; y++)
-				{
-					if (screen.GetPixel(x, y).ToArgb() == color.ToArgb())
-					{
-						return true;
-					}
-				}
-			}
-			return false;
-		}
-
 		static void Press(DatePicker picker, Point point)
 		{
 			Ui.Call(picker, "OnMouseDown", Ui.Mouse(MouseButtons.Left, point.X, point.Y));
@@ -65,12 +50,12 @@ namespace PIMControls.Tests
 					}
 				}
 				Assert.Equal(600 / (int)Ui.Get(picker, "monthHeight"), headers);
-				Assert.True(Shows(screen, Color.Lime));
+				Assert.True(Ui.Shows(screen, Color.Lime));
 
 				Rectangle next = (Rectangle)Ui.Get(picker, "rightArrowRect");
 				Press(picker, new Point(next.X + 1, next.Y + 1));
 				Assert.Equal(new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(1), picker.StartDate);
-				Assert.False(Shows(Ui.Screen(picker, 600), Color.Lime));
+				Assert.False(Ui.Shows(Ui.Screen(picker, 600), Color.Lime));
 				Rectangle back = (Rectangle)Ui.Get(picker, "leftArrowRect");
 				Press(picker, new Point(back.X + 1, back.Y + 1));
 

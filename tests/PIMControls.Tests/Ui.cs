@@ -146,6 +146,21 @@ namespace PIMControls.Tests
 			return bitmap;
 		}
 
+		internal static bool Shows(Bitmap image, Color color)
+		{
+			for (int x = 0; x < image.Width; x++)
+			{
+				for (int y = 0; y < image.Height; y++)
+				{
+					if (image.GetPixel(x, y).ToArgb() == color.ToArgb())
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
 		internal static bool SameImage(Bitmap a, Bitmap b)
 		{
 			for (int x = 0; x < a.Width; x++)
