@@ -35,20 +35,22 @@ namespace PIMControls {
 				{
 					int x = this.bounds.Width / 2 - bulletSize.Width / 2 + leftOffset;
 					int y = this.bounds.Height / 2 - bulletSize.Height / 2 + topOffset;
-					// Centring uses the clamped bulletSize, but the image is drawn at full size,
-					// so a bitmap larger than the box spills over it.
+					// The image is drawn at the clamped bulletSize, so a bitmap larger than the box
+					// is scaled down to fit it.
 					gfx.DrawImage(
 						this.bitmap,
 						x,
 						y,
-						this.bitmap.Width,
-						this.bitmap.Height); // image + bullet coordinates
+						this.bulletSize.Width,
+						this.bulletSize.Height); // image + bullet coordinates
 				}
 				else
 				{
 					int x = this.bounds.Width / 2 - bulletSize.Width / 2 + leftOffset;
 					int y = this.bounds.Height / 2 - bulletSize.Height / 2 + topOffset;
-					gfx.FillRectangle(new SolidBrush(this.color), x, y, this.bulletSize.Width, this.bulletSize.Height);
+					SolidBrush brush = new SolidBrush(this.color);
+					gfx.FillRectangle(brush, x, y, this.bulletSize.Width, this.bulletSize.Height);
+					brush.Dispose();
 				}
 				return this.bounds.Width;
 			}
@@ -62,8 +64,8 @@ namespace PIMControls {
 						this.bitmap,
 						x,
 						y,
-						this.bitmap.Width,
-						this.bitmap.Height); // image + bullet coordinates
+						this.bulletSize.Width,
+						this.bulletSize.Height); // image + bullet coordinates
 					return this.bounds.Width;
 				}
 			}

@@ -437,7 +437,9 @@ namespace PIMControls
 
             // The time line column has to fit a large "23" plus a small "00". When the time line
             // is hidden the margin is zero, so day columns start at x = 0.
-            timeMargin = showTimeLine ? (int)CreateGraphics().MeasureString("23", timelineFont).Width + (int)CreateGraphics().MeasureString("00", normalFont).Width : 0;
+            Graphics gfx = CreateGraphics();
+            timeMargin = showTimeLine ? (int)gfx.MeasureString("23", timelineFont).Width + (int)gfx.MeasureString("00", normalFont).Width : 0;
+            gfx.Dispose();
             headerHeight = 2 + normalFont.Height;
             calendarNameHeight = 5 + headerFont.Height;
             // This strip has room for two all-day lines plus a 2 px border.
@@ -816,8 +818,10 @@ namespace PIMControls
 
 		public void RemoveDate(string id)
 		{
-			// The whole table is scanned, because the id is not indexed.
-			foreach(DictionaryEntry entry in hashedDates)
+			bool removed = false;
+			// The whole table is scanned, because the id is not indexed. A copy of it is walked,
+			// so that an appointment leaves every day it touches and emptied days can be dropped.
+			foreach(DictionaryEntry entry in new ArrayList(hashedDates))
 			{
 				long ticks = (long) entry.Key;
 				ArrayList dates = (ArrayList) ((DictionaryEntry) entry).Value;
@@ -825,17 +829,18 @@ namespace PIMControls
 				{
 					if(date.Id == id)
 					{
-						// The method returns right after changing the list. The enumerators over
-						// the list and the table are never advanced after that change, so they do
-						// not throw.
+						// The day's loop stops right after changing its list, so its enumerator is
+						// never advanced after that change and does not throw.
 						dates.Remove(date);
 						if(dates.Count == 0)
 							hashedDates.Remove(ticks);
-						DisplayDays(false);
-						return;
+						removed = true;
+						break;
 					}
 				}
 			}
+			if(removed)
+				DisplayDays(false);
 		}
 
 		/// <summary>
@@ -1269,9 +1274,9 @@ namespace PIMControls
 
 					gfx.DrawImage(date.GetFittingBitmap(200), elementRect.Left, elementRect.Top, lineHeight, lineHeight);
 
-					// Hour and minute are printed without zero padding, so 9:05 prints as "9:5".
-					int timeWidth = (int) gfx.MeasureString(date.Start.Hour + ":" + date.Start.Minute, printFont).Width;
-					gfx.DrawString(date.Start.Hour + ":" + date.Start.Minute, printFont, Brushes.Black, elementRect.Left + lineHeight + 2, elementRect.Top);
+					// The minutes are printed with two digits, so 9:05 prints as "9:05".
+					int timeWidth = (int) gfx.MeasureString(date.Start.Hour + ":" + date.Start.Minute.ToString("00"), printFont).Width;
+					gfx.DrawString(date.Start.Hour + ":" + date.Start.Minute.ToString("00"), printFont, Brushes.Black, elementRect.Left + lineHeight + 2, elementRect.Top);
 					gfx.DrawString(date.Subject, printFont, Brushes.Black, elementRect.Left + lineHeight + 2 + timeWidth + 5, elementRect.Top);
 
 					gfx.ResetClip();
@@ -1611,7 +1616,9 @@ namespace PIMControls
 				// All sizes derived from the font are recalculated here in the same way as in
 				// Init.
 				timelineFont = new Font(normalFont.FontFamily, normalFont.Size * 1.8f);
-				timeMargin = showTimeLine ? (int) CreateGraphics().MeasureString("23", timelineFont).Width + (int) CreateGraphics().MeasureString("00", normalFont).Width : 0;
+				Graphics gfx = CreateGraphics();
+				timeMargin = showTimeLine ? (int) gfx.MeasureString("23", timelineFont).Width + (int) gfx.MeasureString("00", normalFont).Width : 0;
+				gfx.Dispose();
 				headerHeight = 2 + normalFont.Height;
 				dayLineHeight = normalFont.Height + 6;
 				// After a font change, 48 of the new lines are needed for a full day.
@@ -1655,7 +1662,9 @@ namespace PIMControls
 			{ 
 				showTimeLine = value; 
 				// The time line margin only affects the layout after the next DisplayDays(true).
-				timeMargin = showTimeLine ? (int) CreateGraphics().MeasureString("23", timelineFont).Width + (int) CreateGraphics().MeasureString("00", normalFont).Width : 0;
+				Graphics gfx = CreateGraphics();
+				timeMargin = showTimeLine ? (int) gfx.MeasureString("23", timelineFont).Width + (int) gfx.MeasureString("00", normalFont).Width : 0;
+				gfx.Dispose();
 			}
 		}
 
@@ -1938,17 +1947,16 @@ namespace PIMControls
 					dates.Remove(date);
 			}
 
-			// The range for re-adding and redrawing covers the old and the new days together. Days
-			// the appointment left therefore get redrawn as well.
+			// The range for redrawing covers the old and the new days together. Days the
+			// appointment left therefore get redrawn as well. It is filed again only under its new
+			// days, and in QUICK mode, as in AddDate, only under its start day.
 			if(sDate > date.Start.Date)
 				sDate = date.Start.Date;
 			if(eDate < date.End.Date)
 			{
 				eDate = date.End.Date;
-				if(expandMinutes > 0 && date.End.AddMinutes(expandMinutes).Date != eDate)
-					eDate = date.End.AddMinutes(expandMinutes).Date;
 			}
-			for(DateTime current = sDate; current.Date <= eDate; current = current.AddDays(1))
+			for(DateTime current = date.Start.Date; current.Date <= (viewType == ViewTypes.QUICK ? date.Start.Date : date.End.Date); current = current.AddDays(1))
 			{
 				long ticks = current.Date.Ticks;
 				if(hashedDates.ContainsKey(ticks))
@@ -1969,7 +1977,8 @@ namespace PIMControls
 				foreach(DayView dv in calendarDays)
 				{
 					DateTime dvd = dv.day;
-					if(sDate <= dvd.Date && eDate >= dvd.Date)
+					// All-day entries are shown in the all-day strips, not as blocks.
+					if(sDate <= dvd.Date && eDate >= dvd.Date && !date.IsAllDay)
 					{
 						dv.UpdateDetailedDate(date, true);
 						dv.Refresh();
@@ -1992,19 +2001,19 @@ namespace PIMControls
 			}
 			else if(viewType == ViewTypes.QUICK)
 			{
+				// The day views are stacked again from the first one's top, below the header, so a
+				// day that changes its height moves the days after it.
+				int nextTop = calendarDays.Count > 0 ? ((DayView) calendarDays[0]).Top : 0;
 				foreach(DayView dv in calendarDays)
 				{
 					DateTime dvd = dv.day;
-					// nextTop is reset for every day view, so each affected day is placed at the
-					// top.
-					int nextTop = 0;
+					dv.Top = nextTop;
 					if(sDate <= dvd.Date && eDate >= dvd.Date)
 					{
-						dv.Top = nextTop;						
-						int addHeight = dv.ReDisplayAllDates();
-						nextTop += addHeight;
+						dv.ReDisplayAllDates();
 						dv.Refresh();
 					}
+					nextTop += dv.Height;
 				}
 			}
 		}
@@ -2187,12 +2196,18 @@ namespace PIMControls
             // Recalculate the widths and maximum number of items drawn parallel
 			if(newStartOrEnd)
 			{
-				// Timeless containers live on calendarTab and not on dayPanel, so they are removed
-				// there one by one.
+				// Timeless containers live beside dayPanel on its parent, calendarTab or in QUICK
+				// mode the control itself, so they are removed there one by one. They and the day
+				// views are disposed, so their window handles are released.
 				calendarDays.Clear();
 				foreach(Control c in timelessContainers)
-					calendarTab.Controls.Remove(c);
+				{
+					dayPanel.Parent.Controls.Remove(c);
+					c.Dispose();
+				}
 				timelessContainers.Clear();
+				foreach(Control c in new ArrayList(dayPanel.Controls))
+					c.Dispose();
 				dayPanel.Controls.Clear();
 
 				if(calendarTab != null)
@@ -2296,7 +2311,7 @@ namespace PIMControls
 						// The all-day strip for each column is placed above dayPanel on the tab,
 						// and lines up with the column's x position.
 						TimelessContainer tc = new TimelessContainer(this, currDate, timelessHighlightColor, detailedBackColor, timeMargin + colCounter * cDayWidth, TopMargin + headerHeight + calendarNameHeight, cDayWidth, timelessHeaderHeight);
-						calendarTab.Controls.Add(tc);
+						dayPanel.Parent.Controls.Add(tc);
 						timelessContainers.Add(tc);
 
 						// Create day view
@@ -2486,6 +2501,7 @@ namespace PIMControls
 				// The gradient runs from left to right across the time column.
 				LinearGradientBrush b = new LinearGradientBrush(new Point(x, 0), new Point(x + timeMargin, 0), calendarHeaderBackColor1, calendarHeaderBackColor2);
 				gfx.FillRectangle(b, x, 0, x + timeMargin - 1, height);
+				b.Dispose();
 			}
 			catch(Exception e)
 			{
@@ -2499,6 +2515,7 @@ namespace PIMControls
 			gfx.DrawLine(Pens.Black, x, height + y - 1, x + timeMargin - 1, height + y - 1);
 
 			Color color = Color.FromArgb(50,50,50);
+			SolidBrush timeBrush = new SolidBrush(color);
 
 			SizeF marginMetrics = gfx.MeasureString("00", normalFont);
 			float rightMargin = marginMetrics.Width;
@@ -2520,9 +2537,10 @@ namespace PIMControls
 				int timeMinutesX = timeMargin - (int) rightMargin - 3 + x;
 				int timeTimeX = timeMinutesX - (int) timeWidth + 3;
 
-				gfx.DrawString(realTime, timelineFont, new SolidBrush(color), timeTimeX, minutesBoundary);
-				gfx.DrawString("00", normalFont, new SolidBrush(color), timeMinutesX, timeBoundaryTop);
+				gfx.DrawString(realTime, timelineFont, timeBrush, timeTimeX, minutesBoundary);
+				gfx.DrawString("00", normalFont, timeBrush, timeMinutesX, timeBoundaryTop);
 			}
+			timeBrush.Dispose();
 		}
 
 		/// <summary>
@@ -2554,6 +2572,8 @@ namespace PIMControls
 					if(tmpDate.Date == DateTime.Now.Date)
 						realFont = new Font(normalFont.Name, normalFont.Size, FontStyle.Bold);
 					gfx.DrawString(header, realFont, Brushes.Black, x + dayNameX, y);
+					if(realFont != normalFont)
+						realFont.Dispose();
 					tmpDate = tmpDate.AddDays(1);
 					endCount++;
 				}
@@ -2587,12 +2607,13 @@ namespace PIMControls
 				return;
 
 			int width = dayPanel.Width;
-			if(ViewType != ViewTypes.QUICK && mainTab.SelectedTab == todoTab)
+			if(ViewType != ViewTypes.QUICK && mainTab != null && mainTab.SelectedTab == todoTab)
 				width = todoTab.Width;
 
 			// Draw the gradiant background
 			LinearGradientBrush b = new LinearGradientBrush(new Point(0, y), new Point(0, y + calendarNameHeight), calendarHeaderBackColor1, calendarHeaderBackColor2);
 			gfx.FillRectangle(b, x, y, width, calendarNameHeight);
+			b.Dispose();
             
 			// Draw frame
 			gfx.DrawLine(Pens.White, 0, 0, width, 0);
@@ -2610,7 +2631,7 @@ namespace PIMControls
 			}
 
 			// And header text
-			gfx.DrawString(calendarHeader, headerFont, Brushes.Black, x + width / 2 - gfx.MeasureString(calendarHeader, normalFont).Width / 2, y + calendarNameHeight / 2 - headerFont.Height / 2);
+			gfx.DrawString(calendarHeader, headerFont, Brushes.Black, x + width / 2 - gfx.MeasureString(calendarHeader, headerFont).Width / 2, y + calendarNameHeight / 2 - headerFont.Height / 2);
 		}
 		#endregion 
 
@@ -2672,6 +2693,8 @@ namespace PIMControls
                     
 					// Get type from dataformat
 					DateView view = (DateView) e.Data.GetData(typeof(DateView));
+					// Other data, such as a file, is not moved.
+					if(view == null) return;
 
                     // Read-only appointments can be picked up but not moved.
                     if (!view.cDate.WriteAccess)
@@ -2773,6 +2796,9 @@ namespace PIMControls
 		{
 			if(viewType == ViewTypes.QUICK)
 				PaintHeader(e.Graphics, false);
+			// A calendar built in QUICK mode has no calendar tab, so it draws the headers itself.
+			else if(calendarTab == null)
+				calendarTab_Paint(sender, e);
 		}
         
 		/// <summary>

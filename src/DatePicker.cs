@@ -247,6 +247,12 @@ namespace PIMControls
             // colHit is 1 as long as the margin is narrower than a column.
             int correctedX = realX;
 
+            // The month title and the weekday row above the first week hold no week.
+            if (correctedY < 0)
+            {
+                return false;
+            }
+
             // Calculate column and row indices
             int colHit = correctedX / colWidth + 1;
             int rowHit = correctedY / dayRowHeight;
@@ -651,6 +657,7 @@ namespace PIMControls
 
             SolidBrush brush = new SolidBrush(this.BackColor);
             pevent.Graphics.FillRectangle(brush, 0,0, Width, Height);
+            brush.Dispose();
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -700,21 +707,22 @@ namespace PIMControls
             // Integer division, so leftover pixels stay to the right of the seventh column.
             colWidth = myWidth/7;
             
-            // The arrow rectangles are rebuilt for every block, but their X positions don't depend
-            // on the month. OnMouseDown can therefore test X alone.
+            // Only the topmost block has arrows, so only it sets the arrow rectangles that
+            // OnMouseDown tests. Their X positions don't depend on the month, so it tests X alone.
             int arrowWith = this.NormalFont.Height-2;
             int arrowTop = 1;
             int arrowXOffset = 4;
             
-            leftArrowRect = new Rectangle(arrowXOffset+sideMargin, arrowTop,arrowWith,arrowWith);
-            rightArrowRect = new Rectangle(sideMargin+myWidth-arrowWith-arrowXOffset,arrowTop, arrowWith,arrowWith);
+            if (topmost)
+            {
+                leftArrowRect = new Rectangle(arrowXOffset+sideMargin, arrowTop,arrowWith,arrowWith);
+                rightArrowRect = new Rectangle(sideMargin+myWidth-arrowWith-arrowXOffset,arrowTop, arrowWith,arrowWith);
+            }
             
             headerBrush = new LinearGradientBrush( new Point(0,top), new Point(0, top+headerHeight), gradientColorTop, gradientColorBottom);
             
             if (headerBackgroundImage != null)
             {
-                curTop = top + headerHeight/2 - normalFont.Height/2;
-                
                 gfx.DrawImage(headerBackgroundImage, sideMargin,top,myWidth,headerHeight);
             }
             else
@@ -761,11 +769,15 @@ namespace PIMControls
                     arrowRightPath.AddLine( rightArrowRect.X,rightArrowRect.Y+rightArrowRect.Height, rightArrowRect.X,  leftArrowRect.Y);
                     
                     gfx.FillPath(normalArrowBrush, arrowRightPath);
+                    normalArrowBrush.Dispose();
+                    arrowLeftPath.Dispose();
+                    arrowRightPath.Dispose();
                 }
             }
             
             SolidBrush subHeaderBrush = new SolidBrush(subHeaderBackColor);
             gfx.FillRectangle(subHeaderBrush, sideMargin, top+headerHeight, myWidth, subHeaderHeight);
+            subHeaderBrush.Dispose();
                         
             for(int i = 1; i < 8; i++)
             {
@@ -789,6 +801,7 @@ namespace PIMControls
             gfx.DrawLine(borderPen, sideMargin, top+height, sideMargin+myWidth, top+height);
             gfx.DrawLine(borderPen, sideMargin, top, sideMargin, top+height);
             gfx.DrawLine(borderPen, sideMargin+myWidth, top, sideMargin+myWidth, top+height);
+            borderPen.Dispose();
             
             // Same Monday-first offset as in GetDateAtPosition. The two must stay in step, or
             // clicks would hit the wrong day.
@@ -802,13 +815,15 @@ namespace PIMControls
             DateTime curDate = month;
             int row = 0;
             int col = startDateDayOfWeek;
+            SolidBrush selectionBrush = new SolidBrush(selectionBackColor);
+            Pen currentDatePen = new Pen(currentDateColor);
             
             // The loop stops once AddDays rolls into the next month.
             while(curDate.Month == month.Month)
             {
                 if (curDate >= firstSelected && curDate <= lastSelected)
                 {
-                    gfx.FillRectangle(new SolidBrush(selectionBackColor), 1+sideMargin+col*colWidth, curTop+row*normalFont.Height, colWidth, normalFont.Height);
+                    gfx.FillRectangle(selectionBrush, 1+sideMargin+col*colWidth, curTop+row*normalFont.Height, colWidth, normalFont.Height);
                 }                
 
                 // Today is drawn after the selection fill, so its boxed cell covers the selection
@@ -816,7 +831,7 @@ namespace PIMControls
                 if (curDate == DateTime.Today)
                 {
                     gfx.FillRectangle(normalBackgroundBrush, 1+sideMargin+col*colWidth, curTop+row*normalFont.Height, colWidth-1, normalFont.Height-1);
-                    gfx.DrawRectangle(new Pen(currentDateColor), 1+sideMargin+col*colWidth, curTop+row*normalFont.Height, colWidth-1, normalFont.Height-1);
+                    gfx.DrawRectangle(currentDatePen, 1+sideMargin+col*colWidth, curTop+row*normalFont.Height, colWidth-1, normalFont.Height-1);
                 }
 
                 string dayStr = curDate.ToString("dd");
@@ -858,6 +873,12 @@ namespace PIMControls
             // Rows are painted at row*normalFont.Height, and hit-testing divides by dayRowHeight.
             // Both must use the same height.
             dayRowHeight = normalFont.Height;
+
+            headerBrush.Dispose();
+            headerFontBrush.Dispose();
+            normalBackgroundBrush.Dispose();
+            selectionBrush.Dispose();
+            currentDatePen.Dispose();
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
@@ -928,13 +949,20 @@ namespace PIMControls
 
             DateTime hitDate = DateTime.MinValue;
 
-            if(GetDateAtPosition(cursorPosX, cursorPosY, ref hitDate))
+            // A drag released over a header, a margin or a blank cell ends as well, with the range
+            // it has reached; hitDate then stays MinValue.
+            if(GetDateAtPosition(cursorPosX, cursorPosY, ref hitDate) || state == ST_SELECTING)
             {
-                this.lastSelected = hitDate;
+                // As while dragging, a later day moves the end and an earlier day the start.
+                if (hitDate > firstSelected)
+                {
+                    this.lastSelected = hitDate;
+                }
+                else if (hitDate < firstSelected && hitDate != DateTime.MinValue)
+                {
+                    this.firstSelected = hitDate;
+                }
                 this.state = ST_NORMAL;
-                
-                
-                this.Refresh();
 
                 if (this.TimeRangeChanged != null)
                 {
@@ -948,6 +976,9 @@ namespace PIMControls
 
                     this.TimeRangeChanged(firstSelected, lastSelected);
                 }
+
+                // Painted after the widening, so the control shows the range it reported.
+                this.Refresh();
             }
         }
 
@@ -958,8 +989,6 @@ namespace PIMControls
             if (state == ST_SELECTING)
             {
                 this.state = ST_NORMAL;
-            
-                this.Refresh();
 
                 if (this.TimeRangeChanged != null)
                 {
@@ -971,6 +1000,8 @@ namespace PIMControls
 
                     this.TimeRangeChanged(firstSelected, lastSelected);
                 }
+            
+                this.Refresh();
             }
         }
 

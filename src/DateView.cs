@@ -18,6 +18,10 @@ namespace PIMControls
 		internal Calendar calendar;
 		private ViewTypes viewType;
 		internal int lane;
+		/// <summary>
+		/// True while this view is the source of a drag, which ends if the view is disposed.
+		/// </summary>
+		internal bool dragged;
 		Rectangle dragBoxFromMouseDown;
 		internal Point oldMousePos;
 
@@ -128,6 +132,7 @@ namespace PIMControls
 				SolidBrush brush = new SolidBrush(cDate.Color);
 				g.DrawRectangle(Pens.Black, 0, 0, Width - 1, Height - 1);
 				g.FillRectangle(brush, 0, 0, markWidth, Height - 1);
+				brush.Dispose();
 				int currentX = markWidth + 1;
 				currentX += bullet.Draw(g, currentX, 1, BulletDrawMode.DRAW_ONLY_WHEN_ICON);//Draw bullet
 
@@ -155,16 +160,19 @@ namespace PIMControls
 
 			else
 			{
-				g.DrawRectangle(new Pen(BackColor), 0, 0, Width - 1, Height - 1);
+				Pen backPen = new Pen(BackColor);
+				g.DrawRectangle(backPen, 0, 0, Width - 1, Height - 1);
+				backPen.Dispose();
 				int currentX = 0;
 				int currentY = Height/2 - normalFont.Height/2;
+				SolidBrush foreBrush = new SolidBrush(ForeColor);
 
 				currentX += bullet.Draw (g, 0, 0, BulletDrawMode.DRAW_ICON_OR_SYMBOL) + 2;
 
 				if (!cDate.IsAllDay)//draw dateText
 				{
 					string dateTxt = cDate.Start.ToShortTimeString();
-					g.DrawString(dateTxt, f, new SolidBrush(ForeColor), currentX, currentY);
+					g.DrawString(dateTxt, f, foreBrush, currentX, currentY);
 					// Leaves room for the widest expected time: a 24-hour form for German
 					// cultures, otherwise one with an AM/PM suffix.
 					if(Thread.CurrentThread.CurrentCulture.ToString().StartsWith("de"))
@@ -178,7 +186,8 @@ namespace PIMControls
 				}
 
 				string text = ControlUtilities.ShortenString(g, f, cDate.Subject, Width - currentX);
-				g.DrawString (text, f, new SolidBrush(ForeColor), currentX, currentY);
+				g.DrawString (text, f, foreBrush, currentX, currentY);
+				foreBrush.Dispose();
 			}
 		}
 
@@ -313,7 +322,7 @@ namespace PIMControls
 						if (state == ST_TOP_RESIZE)
 						{
 							// The top edge is not moved past the top of the parent.
-							if (Top - calendar.dayLineHeight < 0)
+							if (Top + steps * calendar.dayLineHeight < 0)
 							{
 								return;
 							}
@@ -366,7 +375,9 @@ namespace PIMControls
 						{
 							// Starts only once the pointer leaves the system drag rectangle
 							// centred on the press, so plain clicks do not start a drag.
+							dragged = true;
 							DoDragDrop(this, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link | DragDropEffects.Scroll);
+							dragged = false;
 							calendar.validDraggingAction = true;
 						}
 					}

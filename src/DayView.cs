@@ -290,6 +290,7 @@ namespace PIMControls {
 				}
 				number++;
 			}
+			ManageIntersections(null);
 			if(viewType == ViewTypes.QUICK) {
 				this.Height = height;
 			}
@@ -302,6 +303,13 @@ namespace PIMControls {
 		/// </summary>
 		internal int ReDisplayAllDates() {
 			int height = lineHeight; 
+			// The old views are disposed, so their window handles are released. A view being
+			// dragged is kept, since its drag would end.
+			foreach(DateView dv in dayDates) {
+				if(!dv.dragged) {
+					dv.Dispose();
+				}
+			}
 			dayDates.Clear();
 			this.Controls.Clear();
 			if(calendar.viewType == ViewTypes.OVERVIEW) {
@@ -424,18 +432,24 @@ namespace PIMControls {
 				if( day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday) {
 					// The grid has 48 half-hour rows. Odd lines use the bright colour, and even
 					// lines, which fall on the hour, use the darker one.
-					gfx.FillRectangle(new SolidBrush(calendar.weekendDetailedBackColor), new Rectangle (0, 0, Width, Height));
+					SolidBrush weekendBrush = new SolidBrush(calendar.weekendDetailedBackColor);
+					gfx.FillRectangle(weekendBrush, new Rectangle (0, 0, Width, Height));
+					weekendBrush.Dispose();
 				}
 				// horizontal lines
+				Pen brightLinePen = new Pen(brightLineColor, 1.0f);
+				Pen linePen = new Pen(lineColor, 1.0f);
 				for (int i = 1; i <= 48; i++) {
 					boxHeight = lineHeight * i;
 
 					if(i%2 == 1) {
-						gfx.DrawLine(new Pen(brightLineColor, 1.0f), leftMargin, boxHeight, this.Width, boxHeight);
+						gfx.DrawLine(brightLinePen, leftMargin, boxHeight, this.Width, boxHeight);
 					} else {
-						gfx.DrawLine(new Pen(lineColor, 1.0f), leftMargin, boxHeight, this.Width, boxHeight);
+						gfx.DrawLine(linePen, leftMargin, boxHeight, this.Width, boxHeight);
 					}
 				}
+				brightLinePen.Dispose();
+				linePen.Dispose();
 				if(calendar.showHolidayNames && this.holidayName != "") {
 					// Rotates 90 degrees about the origin, so a negative y places the text in the
 					// middle of the column width. The return skips the rest of the detailed paint.
@@ -443,15 +457,19 @@ namespace PIMControls {
 					nextMatrix.RotateAt(90, new PointF(0,0));
 					gfx.Transform=nextMatrix;
 					int y = -(this.Width/2) - this.detailedHolidayFont.Height/2;
-					gfx.DrawString(this.holidayName, this.detailedHolidayFont, new SolidBrush(calendar.holidayColor),new PointF(0,y));
+					SolidBrush holidayBrush = new SolidBrush(calendar.holidayColor);
+					gfx.DrawString(this.holidayName, this.detailedHolidayFont, holidayBrush,new PointF(0,y));
+					holidayBrush.Dispose();
 					return;
 				}
 				// vertical lines = none
 			} else if (viewType == ViewTypes.OVERVIEW) { //overview
 				// paint background
-				gfx.FillRectangle(new SolidBrush(this.BackColor),	0,
+				SolidBrush backBrush = new SolidBrush(this.BackColor);
+				gfx.FillRectangle(backBrush,	0,
 					topOffset,
 					this.Width -1, this.Height -1 + topOffset);
+				backBrush.Dispose();
 
 				// draw border
 				gfx.DrawLine(Pens.White, 0, this.Height - 1 + topOffset, 
@@ -495,6 +513,10 @@ namespace PIMControls {
 					int holidayWidth = (int)gfx.MeasureString(this.holidayName, dateFont).Width;
 					gfx.DrawString(this.holidayName, dateFont, fontBrush,
 						this.Width - holidayWidth , dateFont.Height );
+				}
+				fontBrush.Dispose();
+				if (dateFont != normalFont) {
+					dateFont.Dispose();
 				}
 			} else if (viewType == ViewTypes.QUICK) {
 				// paint background

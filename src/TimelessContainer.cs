@@ -146,12 +146,16 @@ namespace PIMControls
 			{
 				// The fill starts after the icon column, so the icon area keeps the list's own
 				// background even for a selected row.
-				e.Graphics.FillRectangle(new SolidBrush(hightlightColor), e.Bounds.X + iconSize.Width, e.Bounds.Y, e.Bounds.Width - iconSize.Width, e.Bounds.Height);
+				SolidBrush highlightBrush = new SolidBrush(hightlightColor);
+				e.Graphics.FillRectangle(highlightBrush, e.Bounds.X + iconSize.Width, e.Bounds.Y, e.Bounds.Width - iconSize.Width, e.Bounds.Height);
+				highlightBrush.Dispose();
 			}
 
 			else
 			{
-				e.Graphics.FillRectangle(new SolidBrush(BackColor), e.Bounds.X + iconSize.Width, e.Bounds.Y, e.Bounds.Width - iconSize.Width, e.Bounds.Height);
+				SolidBrush backBrush = new SolidBrush(BackColor);
+				e.Graphics.FillRectangle(backBrush, e.Bounds.X + iconSize.Width, e.Bounds.Y, e.Bounds.Width - iconSize.Width, e.Bounds.Height);
+				backBrush.Dispose();
 			}
 
 			//Draw text:
@@ -190,6 +194,7 @@ namespace PIMControls
 			int y = e.Bounds.Y + iconSize.Height / 2 - height / 2;
 			Rectangle rect = new Rectangle(x, y, width, height);
 			g.FillRectangle(brush, rect);
+			brush.Dispose();
 		}
 
 		/// <summary>

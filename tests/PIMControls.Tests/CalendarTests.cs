@@ -42,6 +42,7 @@ namespace PIMControls.Tests
 
 					Bitmap headers = Ui.Screen(Ui.All<TabPage>(calendar)[0]);
 					calendar.SetDisplay(Ui.Monday.AddDays(7), Ui.Monday.AddDays(9));
+					Assert.True(days[0].IsDisposed);
 					Assert.False(Ui.SameImage(headers, Ui.Screen(Ui.All<TabPage>(calendar)[0])));
 					Assert.Equal(Ui.Monday.AddDays(7), Days(calendar)[0].day);
 					calendar.End = Ui.Monday.AddDays(8);
@@ -61,6 +62,7 @@ namespace PIMControls.Tests
 				int line = calendar.DayLineHeight;
 				Ui.AddDate(calendar, "a", Ui.Monday.AddHours(9), Ui.Monday.AddHours(10));
 				Ui.AddDate(calendar, "b", Ui.Monday.AddHours(9.5), Ui.Monday.AddHours(10.5));
+				Assert.Equal(Ui.Block(calendar, "a").Right, Ui.Block(calendar, "b").Left);
 				Ui.AddDate(calendar, "all", Ui.Monday.AddDays(1), Ui.Monday.AddDays(1), true);
 				Ui.AddDate(calendar, "multi", Ui.Monday.AddHours(20), Ui.Monday.AddDays(2).AddHours(8));
 				calendar.UpdateAll();
@@ -73,9 +75,13 @@ namespace PIMControls.Tests
 				Assert.Equal("all", ((TimelessEntry)tuesday.Items[0]).Id);
 
 				calendar.ChangeDate("a", "Lunch", Ui.Monday.AddHours(12), Ui.Monday.AddHours(13));
-				Assert.Equal(24 * line, Ui.Block(calendar, "a").Top);
+				DateView lunch = Ui.Block(calendar, "a");
+				Assert.Equal(24 * line, lunch.Top);
 				calendar.RemoveDate("b");
 				Assert.DoesNotContain(Ui.All<DateView>(calendar), dv => dv.Id == "b");
+				Assert.True(lunch.IsDisposed);
+				calendar.RemoveDate("multi");
+				Assert.DoesNotContain(Ui.All<DateView>(calendar), dv => dv.Id == "multi");
 				calendar.RemoveAllDates();
 				calendar.UpdateView();
 				Assert.Empty(Ui.All<DateView>(calendar));
@@ -199,9 +205,19 @@ namespace PIMControls.Tests
 				Assert.Equal(dayPanel.Height + todoPanel.Height, calendar.Height);
 				Assert.True(sizeChanges > 0);
 
+				// A changed appointment keeps the days stacked and is listed under its start day only.
+				calendar.ChangeDate("b", "Moved", Ui.Monday.AddDays(2).AddHours(11), Ui.Monday.AddDays(3).AddHours(10));
+				Assert.Equal(Days(calendar)[0].Bottom, Days(calendar)[1].Top);
+				calendar.SetDisplay();
+				Assert.Equal(new[] { Ui.Monday, Ui.Monday.AddDays(2) }, Days(calendar).Select(d => d.day));
+
 				calendar.MaxHeight = 60;
 				calendar.SetDisplay();
 				Assert.Equal(60, calendar.Height);
+
+				calendar.SetDisplay(Ui.Monday, Ui.Monday.AddDays(2), ViewTypes.DETAILED);
+				Assert.Equal(3, Days(calendar).Count);
+				Assert.Equal(3, Ui.All<TimelessContainer>(calendar).Count);
 			}
 		}
 
@@ -300,6 +316,7 @@ namespace PIMControls.Tests
 			{
 				int line = calendar.DayLineHeight;
 				Ui.AddDate(calendar, "a", Ui.Monday.AddHours(9), Ui.Monday.AddHours(10));
+				Ui.AddDate(calendar, "night", Ui.Monday.AddDays(2), Ui.Monday.AddDays(2).AddHours(1));
 				calendar.UpdateAll();
 				DateView a = Ui.Block(calendar, "a");
 
@@ -317,6 +334,12 @@ namespace PIMControls.Tests
 				Ui.Call(a, "OnMouseMove", Ui.Mouse(MouseButtons.Left, 20, a.Height - 2 + 2 * line + 1));
 				Ui.Call(a, "OnMouseUp", Ui.Mouse(MouseButtons.Left, 20, a.Height - 2));
 
+				// Shrink a block at midnight by one line at its top edge.
+				DateView night = Ui.Block(calendar, "night");
+				Ui.Call(night, "OnMouseDown", Ui.Mouse(MouseButtons.Left, 20, 2));
+				Ui.Call(night, "OnMouseMove", Ui.Mouse(MouseButtons.Left, 20, 2 + line + 1));
+				Ui.Call(night, "OnMouseUp", Ui.Mouse(MouseButtons.Left, 20, 2));
+
 				// Drag by one column and one hour.
 				Ui.Call(a, "OnMouseDown", Ui.Mouse(MouseButtons.Left, 20, line));
 				Point from = (Point)Ui.Get(a, "oldMousePos");
@@ -326,7 +349,7 @@ namespace PIMControls.Tests
 				Ui.Call(calendar, "OnDragOver", drag);
 				Ui.Call(calendar, "OnDragDrop", drag);
 
-				Assert.Equal(new[] { "double a ann", "right a", "resized a 09:00-11:00", "moved a Tue 10:00-12:00" }, heard);
+				Assert.Equal(new[] { "double a ann", "right a", "resized a 09:00-11:00", "resized night 00:30-01:00", "moved a Tue 10:00-12:00" }, heard);
 				Assert.Equal(Ui.Monday.AddDays(1), ((DayView)Ui.Block(calendar, "a").Parent).day);
 			}
 		}
@@ -455,6 +478,13 @@ namespace PIMControls.Tests
 				Assert.Equal(Ui.Monday.AddDays(1), ((DayView)a.Parent).day);
 				Assert.Equal(new[] { 22, 3 }, new[] { a.Top / calendar.DayLineHeight, a.Height / calendar.DayLineHeight });
 				Assert.Equal("Moved", a.cDate.Subject);
+
+				// An all-day entry leaves the strip of the day it left and gets no block.
+				Ui.AddDate(calendar, "all", Ui.Monday, Ui.Monday, true);
+				calendar.ChangeDate("all", "Outing", Ui.Monday.AddDays(1), Ui.Monday.AddDays(1));
+				List<TimelessContainer> strips = Ui.All<TimelessContainer>(calendar);
+				Assert.Equal(new[] { 0, 1 }, new[] { strips[0].Items.Count, strips[1].Items.Count });
+				Assert.DoesNotContain(Ui.All<DateView>(calendar), dv => dv.Id == "all");
 			}
 		}
 
@@ -477,6 +507,10 @@ namespace PIMControls.Tests
 				Ui.Call(calendar, "OnDragDrop", drag);
 
 				Assert.Equal(Ui.Monday.AddDays(2).AddHours(9), moved);
+
+				// A file dragged over the calendar opens no error box.
+				DragEventArgs file = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { "notes.txt" }), 0, to.X, to.Y, DragDropEffects.Move, DragDropEffects.None);
+				Assert.Null(Ui.Box(() => Ui.Call(calendar, "OnDragOver", file), box => box.Close()));
 			}
 		}
 	}

@@ -107,8 +107,17 @@ namespace PIMControls.Tests
 				Drag(picker, 8, 10);
 				Point end = DayPoint(picker, new DateTime(2026, 12, 10));
 				Ui.Call(picker, "OnMouseUp", Ui.Mouse(MouseButtons.Left, end.X, end.Y));
+				// Back to an earlier day, then released over the header: both keep the range.
+				Drag(picker, 10, 8);
+				Point start = DayPoint(picker, new DateTime(2026, 12, 8));
+				Ui.Call(picker, "OnMouseUp", Ui.Mouse(MouseButtons.Left, start.X, start.Y));
+				Drag(picker, 8, 10);
+				Ui.Call(picker, "OnMouseUp", Ui.Mouse(MouseButtons.Left, 5, 5));
+				Point later = DayPoint(picker, new DateTime(2026, 12, 12));
+				Ui.Call(picker, "OnMouseMove", Ui.Mouse(MouseButtons.None, later.X, later.Y));
+				Assert.Equal(new DateTime(2026, 12, 10), picker.LastSelected);
 				Press(picker, new Point(5, DayPoint(picker, new DateTime(2026, 12, 16)).Y));
-				Assert.Equal(new[] { "08.12-10.12", "14.12-20.12" }, ranges);
+				Assert.Equal(new[] { "08.12-10.12", "08.12-10.12", "08.12-10.12", "14.12-20.12" }, ranges);
 
 				picker.SetSelectedRange(new DateTime(2027, 2, 3), new DateTime(2027, 2, 20));
 				Assert.Equal(new[] { new DateTime(2027, 2, 1), new DateTime(2027, 2, 21), new DateTime(2027, 2, 1) }, new[] { picker.FirstSelected, picker.LastSelected, picker.StartDate });

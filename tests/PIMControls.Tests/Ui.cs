@@ -103,6 +103,28 @@ namespace PIMControls.Tests
 			throw new MissingFieldException(name);
 		}
 
+		/// <summary>
+		/// Runs the action and returns the title and text of a message box that it opens, after
+		/// answer has closed it; null when none opens.
+		/// </summary>
+		internal static string Box(Action action, Action<Form> answer)
+		{
+			string shown = null;
+			Timer timer = new Timer();
+			timer.Interval = 200;
+			timer.Tick += delegate
+			{
+				timer.Stop();
+				Form box = Application.OpenForms.Cast<Form>().Last(f => f.Modal);
+				shown = box.Text + ": " + Get(box, "msgbox_text");
+				answer(box);
+			};
+			timer.Start();
+			action();
+			timer.Stop();
+			return shown;
+		}
+
 		internal static MouseEventArgs Mouse(MouseButtons button, int x, int y)
 		{
 			return new MouseEventArgs(button, 1, x, y, 0);

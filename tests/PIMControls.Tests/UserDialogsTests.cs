@@ -14,18 +14,9 @@ namespace PIMControls.Tests
 		/// </summary>
 		static string Answer(Func<DialogResult> ask, DialogResult answer)
 		{
-			string shown = null;
-			Timer timer = new Timer();
-			timer.Interval = 200;
-			timer.Tick += delegate
-			{
-				timer.Stop();
-				Form box = Application.OpenForms.Cast<Form>().Last(f => f.Modal);
-				shown = box.Text + ": " + Ui.Get(box, "msgbox_text");
-				box.Controls.OfType<Button>().Single(b => b.Text == answer.ToString()).PerformClick();
-			};
-			timer.Start();
-			return ask() + " " + shown;
+			DialogResult result = DialogResult.None;
+			string shown = Ui.Box(() => result = ask(), box => box.Controls.OfType<Button>().Single(b => b.Text == answer.ToString()).PerformClick());
+			return result + " " + shown;
 		}
 
 		[Fact]
