@@ -344,12 +344,12 @@ namespace PIMControls
 		/// <summary>
 		/// The keys for the names of the week days from monday to sunday.
 		/// </summary>
-		private string []								shorWeekDayNamesKeys	=
+		private string []								shortWeekDayNamesKeys	=
 															{
 																"MO", "TU", "WE", "TH", "FR", "SA", "SU"
 															};
 		/// <summary>
-		/// The short names of the week days. This matches <see cref="Calendar.shorWeekDayNamesKeys"/>.
+		/// The short names of the week days. This matches <see cref="Calendar.shortWeekDayNamesKeys"/>.
 		/// </summary>
 		private string []								shortWeekDayNames;
 		#endregion
@@ -626,7 +626,7 @@ namespace PIMControls
 				i++;
 			}
 			i = 0;
-			foreach(string key in shorWeekDayNamesKeys)
+			foreach(string key in shortWeekDayNamesKeys)
 			{
 				ShortWeekDayNames[i] = rm.GetString(key, culture);
 				i++;
@@ -1090,23 +1090,21 @@ namespace PIMControls
 
 			// Get the all day entries for this day
 			ArrayList allDays = GetDatesForDay(currentDay, true, false);
-			// The names x and y are swapped compared to their usual meaning. x is the vertical
-			// offset and y is the horizontal one.
-			int x = dayBounds.Top + dayHeaderHeight;
-			int y = dayBounds.Left;
+			int y = dayBounds.Top + dayHeaderHeight;
+			int x = dayBounds.Left;
 			
 			// Draw all day entries
 			if(allDays != null)
 				foreach(CalendarDate date in allDays)
 				{
-					Rectangle elementRect = new Rectangle(y, x, dayBounds.Width, dayLineHeight);
+					Rectangle elementRect = new Rectangle(x, y, dayBounds.Width, dayLineHeight);
 
 					gfx.SetClip(elementRect);
-					gfx.DrawImage(date.GetFittingBitmap(200), y, x + 1, dayLineHeight, dayLineHeight);
-					gfx.DrawString(date.Subject, printFont, Brushes.Black, y + dayLineHeight + 2, x);
+					gfx.DrawImage(date.GetFittingBitmap(200), x, y + 1, dayLineHeight, dayLineHeight);
+					gfx.DrawString(date.Subject, printFont, Brushes.Black, x + dayLineHeight + 2, y);
 					gfx.ResetClip();
 
-					x += printFont.Height + 2;
+					y += printFont.Height + 2;
 				}
 
 			// Draw time sensitive appointments for this day
@@ -1216,7 +1214,7 @@ namespace PIMControls
 						row++;
 					}
 				}
-				PrintOverviedDay(gfx, printFont, currentDayBounds, printSelectionDate);
+				PrintOverviewDay(gfx, printFont, currentDayBounds, printSelectionDate);
 				printSelectionDate = printSelectionDate.AddDays(1);
 			}
 		}
@@ -1228,7 +1226,7 @@ namespace PIMControls
 		/// <param name="printFont">Font to draw with.</param>
 		/// <param name="dayBounds">The dimensions of the day.</param>
 		/// <param name="currentDay">Date of the day.</param>
-		private void PrintOverviedDay(Graphics gfx, Font printFont, Rectangle dayBounds, DateTime currentDay)
+		private void PrintOverviewDay(Graphics gfx, Font printFont, Rectangle dayBounds, DateTime currentDay)
 		{
 			gfx.DrawRectangle(Pens.Black, dayBounds);
 			int dayHeaderHeight = printFont.Height + 2;
@@ -1323,7 +1321,7 @@ namespace PIMControls
 						tc.ForeColor = weekendDetailedBackColor;										
 					else																			
 						tc.ForeColor = backColor;													
-					tc.HightlightColor = timelessHighlightColor;									
+					tc.HighlightColor = timelessHighlightColor;									
 				}																					
 				foreach(DayView dv in calendarDays)													
 					dv.BackColor = detailedBackColor;												
@@ -1472,7 +1470,7 @@ namespace PIMControls
 			{
 				timelessHighlightColor = value;
 				foreach(TimelessContainer tc in timelessContainers)
-					tc.HightlightColor = value;													
+					tc.HighlightColor = value;													
 			}
 		}
 
@@ -2714,13 +2712,13 @@ namespace PIMControls
 					// Calculate how much to move
 					Point localP = PointToClient(new Point(e.X, e.Y));
 					Point oldP = view.oldMousePos;
-					Point dive = new Point(localP.X - oldP.X, localP.Y - oldP.Y);
+					Point delta = new Point(localP.X - oldP.X, localP.Y - oldP.Y);
 					int minutes = 0;
 
 					if(viewType == ViewTypes.DETAILED)
 					{
 						// How many 30 minute parts
-						minutes = dive.Y / dayLineHeight;
+						minutes = delta.Y / dayLineHeight;
 						minutes *= 30;
 
 						// How many days

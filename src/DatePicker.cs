@@ -665,7 +665,7 @@ namespace PIMControls
             base.OnPaint(e);
 
             Graphics gfx = e.Graphics;
-            String test = "";            
+            String dayNames = "";            
             
             // ShortestDayNames starts with Sunday at index 0. Mapping 7 to 0 yields the
             // Monday-first order the grid uses.
@@ -676,12 +676,12 @@ namespace PIMControls
                     idx = 0;
                 else
                     idx = i;
-                test += culture.DateTimeFormat.ShortestDayNames[idx]+"  ";
+                dayNames += culture.DateTimeFormat.ShortestDayNames[idx]+"  ";
             }
             
             // All seven names, each followed by two spaces, plus both side margins set the block
             // width.
-            optimalWidth = (int)gfx.MeasureString(test, normalFont).Width + 2*sideMargin;
+            optimalWidth = (int)gfx.MeasureString(dayNames, normalFont).Width + 2*sideMargin;
             // Six day rows, because a month can touch six Monday-based weeks: 31 days after 6
             // blank cells need 37 cells. The extra 20 is spacing between blocks.
             monthHeight = headerHeight+subHeaderHeight + 6 * normalFont.Height+20;
@@ -709,14 +709,14 @@ namespace PIMControls
             
             // Only the topmost block has arrows, so only it sets the arrow rectangles that
             // OnMouseDown tests. Their X positions don't depend on the month, so it tests X alone.
-            int arrowWith = this.NormalFont.Height-2;
+            int arrowWidth = this.NormalFont.Height-2;
             int arrowTop = 1;
             int arrowXOffset = 4;
             
             if (topmost)
             {
-                leftArrowRect = new Rectangle(arrowXOffset+sideMargin, arrowTop,arrowWith,arrowWith);
-                rightArrowRect = new Rectangle(sideMargin+myWidth-arrowWith-arrowXOffset,arrowTop, arrowWith,arrowWith);
+                leftArrowRect = new Rectangle(arrowXOffset+sideMargin, arrowTop,arrowWidth,arrowWidth);
+                rightArrowRect = new Rectangle(sideMargin+myWidth-arrowWidth-arrowXOffset,arrowTop, arrowWidth,arrowWidth);
             }
             
             headerBrush = new LinearGradientBrush( new Point(0,top), new Point(0, top+headerHeight), gradientColorTop, gradientColorBottom);
@@ -741,14 +741,14 @@ namespace PIMControls
             {
                 if (arrowLeft != null && arrowRight != null)
                 {
-                    arrowWith = arrowLeft.Height;
-                    arrowTop = headerHeight/2 - arrowWith/2;
+                    arrowWidth = arrowLeft.Height;
+                    arrowTop = headerHeight/2 - arrowWidth/2;
                     
-                    leftArrowRect = new Rectangle(arrowXOffset+sideMargin, arrowTop,arrowWith,arrowWith);
-                    rightArrowRect = new Rectangle(sideMargin+myWidth-arrowWith-arrowXOffset,arrowTop, arrowWith,arrowWith);
+                    leftArrowRect = new Rectangle(arrowXOffset+sideMargin, arrowTop,arrowWidth,arrowWidth);
+                    rightArrowRect = new Rectangle(sideMargin+myWidth-arrowWidth-arrowXOffset,arrowTop, arrowWidth,arrowWidth);
 
-                    gfx.DrawImage(arrowLeft, leftArrowRect.X, leftArrowRect.Y, arrowWith, arrowWith);
-                    gfx.DrawImage(arrowRight, rightArrowRect.X, rightArrowRect.Y, arrowWith, arrowWith);
+                    gfx.DrawImage(arrowLeft, leftArrowRect.X, leftArrowRect.Y, arrowWidth, arrowWidth);
+                    gfx.DrawImage(arrowRight, rightArrowRect.X, rightArrowRect.Y, arrowWidth, arrowWidth);
                 }
                 else
                 {

@@ -17,7 +17,7 @@ namespace PIMControls
 		/// </summary>
 		private Calendar calendar;
 		private DateTime day;
-		private Color hightlightColor;
+		private Color highlightColor;
 		private Size iconSize;
 		private CoolTip coolTip;
 
@@ -26,18 +26,18 @@ namespace PIMControls
 		/// </summary>
 		/// <param name="calendar">calendar it belongs to</param>
 		/// <param name="day">associated day</param>
-		/// <param name="hightlightColor">highlight color</param>
+		/// <param name="highlightColor">highlight color</param>
 		/// <param name="backColor">background color</param>
 		/// <param name="left">x</param>
 		/// <param name="top">y</param>
 		/// <param name="width">width</param>
 		/// <param name="height">height</param>
-		public TimelessContainer(Calendar calendar, DateTime day, Color hightlightColor, Color backColor, int left, int top, int width, int height)
+		public TimelessContainer(Calendar calendar, DateTime day, Color highlightColor, Color backColor, int left, int top, int width, int height)
 		{
 			this.calendar = calendar;
 			this.day = day;
 			this.BackColor = backColor;
-			this.hightlightColor = hightlightColor;
+			this.highlightColor = highlightColor;
 			Location = new Point(left, top);
 			Size = new Size(width, height);
 
@@ -86,15 +86,15 @@ namespace PIMControls
 		/// <summary>
 		/// Highlight color
 		/// </summary>
-		internal Color HightlightColor
+		internal Color HighlightColor
 		{
 			get
 			{
-				return hightlightColor;
+				return highlightColor;
 			}
 			set
 			{
-				hightlightColor = value;
+				highlightColor = value;
 			}
 		}
 
@@ -146,7 +146,7 @@ namespace PIMControls
 			{
 				// The fill starts after the icon column, so the icon area keeps the list's own
 				// background even for a selected row.
-				SolidBrush highlightBrush = new SolidBrush(hightlightColor);
+				SolidBrush highlightBrush = new SolidBrush(highlightColor);
 				e.Graphics.FillRectangle(highlightBrush, e.Bounds.X + iconSize.Width, e.Bounds.Y, e.Bounds.Width - iconSize.Width, e.Bounds.Height);
 				highlightBrush.Dispose();
 			}
@@ -159,14 +159,14 @@ namespace PIMControls
 			}
 
 			//Draw text:
-			int txtX = e.Bounds.Y;
+			int txtY = e.Bounds.Y;
 			int imgY = e.Bounds.Y;
 
 			// Centres the shorter element within a row of Math.Max(icon, font) height; e.g. font
 			// 12 and icon 16 moves the text down 16/2 - 12/2 - 1 = 1 pixel.
 			if (Font.Height < iconSize.Height)//Draw higher
 			{
-				txtX += iconSize.Height / 2 - Font.Height / 2 - 1;
+				txtY += iconSize.Height / 2 - Font.Height / 2 - 1;
 			}
 
 			else//Draw lower
@@ -174,7 +174,7 @@ namespace PIMControls
 				imgY += Font.Height / 2 - iconSize.Height / 2;
 			}
 
-			g.DrawString(tEntry.Subject, Font, Brushes.Black, iconSize.Width, txtX);
+			g.DrawString(tEntry.Subject, Font, Brushes.Black, iconSize.Width, txtY);
 
 			//Draw icon if any
 			if (tEntry.Bitmap != null)
