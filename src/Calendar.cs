@@ -505,15 +505,11 @@ namespace PIMControls
 			if(viewType == ViewTypes.DETAILED || viewType == ViewTypes.OVERVIEW)
 			{
 				y =  topMargin + calendarNameHeight + 1;
-				int w = todoPanel.ClientRectangle.Width;
-				int h = todoPanel.ClientRectangle.Height;
 			}
 			else if(viewType == ViewTypes.QUICK)
 			{
 				if(qvShowHeader)
 					y += headerHeight;
-				int w = ClientRectangle.Width;
-				int h = Height;
 			}
 			todoPanel.Location = new Point(x, y);
 			if(viewType == ViewTypes.DETAILED || viewType == ViewTypes.OVERVIEW)
@@ -824,7 +820,7 @@ namespace PIMControls
 			foreach(DictionaryEntry entry in new ArrayList(hashedDates))
 			{
 				long ticks = (long) entry.Key;
-				ArrayList dates = (ArrayList) ((DictionaryEntry) entry).Value;
+				ArrayList dates = (ArrayList) entry.Value;
 				foreach(CalendarDate date in dates)
 				{
 					if(date.Id == id)
@@ -1039,13 +1035,12 @@ namespace PIMControls
 				
 				float timeWidth = gfx.MeasureString(timeText, smallFont).Width;
 				int minutesBoundary = i * dayLineHeight + bounds.Top + allDaySpace + headerHeight + dayHeaderHeight + 2;
-				int timeBoundaryTop = minutesBoundary;
 
 				int timeMinutesX = bounds.Left + printTimeMargin - (int) rightMargin - 3;
 				int timeTimeX = timeMinutesX - (int) timeWidth + 3;
 
 				gfx.DrawString(timeText, smallFont, Brushes.Black, timeTimeX, minutesBoundary);
-				gfx.DrawString("00", normalFont, Brushes.Black, timeMinutesX, timeBoundaryTop);
+				gfx.DrawString("00", normalFont, Brushes.Black, timeMinutesX, minutesBoundary);
 			}
 
 			// Draw days
@@ -1842,7 +1837,7 @@ namespace PIMControls
 		internal ArrayList GetDatesForDay(DateTime day, bool getAllDayEntries, bool getTimedEntries)
 		{
 			// Lookups use midnight ticks, matching the keys written in AddDate.
-			long ticks = ((DateTime) day.Date).Ticks;
+			long ticks = day.Date.Ticks;
 			if(hashedDates.ContainsKey(ticks)) 
 			{
 				// Sort the list; all day events first
@@ -2097,12 +2092,10 @@ namespace PIMControls
 				// In QUICK mode the task list sits right under the appointment list.
 				todoPanel.Top = dayPanel.Top + dayPanel.Height;
 
-				int fullHeight = dayPanel.Height + todoPanel.Height;
 				todoPanel.Height = yPos;
 				int newHeight = dayPanel.Height + yPos;
 				if(qvShowHeader)
 				{
-					fullHeight += topMargin + calendarNameHeight + calendarHeaderSpace;
 					newHeight += TopMargin + calendarNameHeight + calendarHeaderSpace;
 				}
 				// The control grows or shrinks to fit appointments plus tasks. The host is told so
@@ -2371,7 +2364,6 @@ namespace PIMControls
 					dayPanel.Size = useSize;
 					dayPanel.AutoScrollMinSize = useSize;
 
-					int actualHeight = Height;
 					int newHeight = useSize.Height + todoPanel.Height;
 					if(qvShowHeader)
 						newHeight += topMargin + calendarNameHeight + calendarHeaderSpace;
@@ -2415,7 +2407,6 @@ namespace PIMControls
 					dayPanel.Size = newSize;
 					dayPanel.AutoScrollMinSize = newSize;
 
-					int actualHeight = Height;
 					int newHeight = newSize.Height + todoPanel.Height;
 					if(qvShowHeader)
 						newHeight += topMargin + calendarNameHeight + calendarHeaderSpace;
@@ -2456,7 +2447,7 @@ namespace PIMControls
 			int y = (pos.Y - topMargin - headerHeight) / cDayHeight;
 			int day = 0;
 
-			day = day = y * 7 + x;
+			day = y * 7 + x;
 
 			// In the weekend column, the lower half of the cell means Sunday.
 			if(x >= 5)
@@ -2530,13 +2521,12 @@ namespace PIMControls
 				float timeWidth = gfx.MeasureString(realTime, timelineFont).Width;
 				// The 4 px offset puts the label just below the line of its hour.
 				int minutesBoundary = i * dayLineHeight + y + 4;
-				int timeBoundaryTop = minutesBoundary;
 
 				int timeMinutesX = timeMargin - (int) rightMargin - 3 + x;
 				int timeTimeX = timeMinutesX - (int) timeWidth + 3;
 
 				gfx.DrawString(realTime, timelineFont, timeBrush, timeTimeX, minutesBoundary);
-				gfx.DrawString("00", normalFont, timeBrush, timeMinutesX, timeBoundaryTop);
+				gfx.DrawString("00", normalFont, timeBrush, timeMinutesX, minutesBoundary);
 			}
 			timeBrush.Dispose();
 		}
@@ -2699,7 +2689,7 @@ namespace PIMControls
                         return;
                     
 					// If drag is between two calendar views, disable resizing action
-					if((Calendar) view.calendar != this)
+					if(view.calendar != this)
 					{
 						validDraggingAction = false;
 						e.Effect = DragDropEffects.None;

@@ -332,7 +332,7 @@ namespace PIMControls {
 			height = top - this.headerHeight;
 			lane = height / lineHeight;
 			minutes = lane * 30;
-			return new DateTime(day.Year, day.Month, day.Day, (int)(minutes/60), (int)(minutes % 60), 0);
+			return new DateTime(day.Year, day.Month, day.Day, minutes/60, minutes % 60, 0);
 		}
 
 		/// <summary>
@@ -420,7 +420,7 @@ namespace PIMControls {
 			Graphics gfx = e.Graphics;
 				
 
-			int topOffset=0, leftOffset =0, nChange = 0, boxHeight=0;
+			int topOffset=0, leftOffset =0, boxHeight=0;
 			
 			// The overview panel scrolls, so its drawing is shifted by the scroll position.
 			topOffset = this.AutoScrollPosition.Y;

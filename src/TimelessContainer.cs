@@ -270,7 +270,6 @@ namespace PIMControls
 		/// <param name="e"></param>
 		private void TimelessContainer_MouseUp(object sender, MouseEventArgs e)
 		{
-			ListBox tc = (ListBox) sender;
 			if(e.Button == MouseButtons.Right)
 			{
 				int index = IndexFromPoint(e.X, e.Y);
