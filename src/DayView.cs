@@ -176,7 +176,7 @@ namespace PIMControls {
 				height = Math.Max(this.lineHeight, height);
 				
 				if(dv == null) {
-					Rectangle bounds = new Rectangle(10, top, this.Width - leftMargin - rightMargin, height);
+					Rectangle bounds = new Rectangle(leftMargin, top, this.Width - leftMargin - rightMargin, height);
 					dv = new DateView(cDate, this.viewType, calendar, this.BackColor, bounds);
 					this.dayDates.Add(dv);
 					this.Controls.Add(dv);
