@@ -437,9 +437,7 @@ namespace PIMControls
 
             // The time line column has to fit a large "23" plus a small "00". When the time line
             // is hidden the margin is zero, so day columns start at x = 0.
-            Graphics gfx = CreateGraphics();
-            timeMargin = showTimeLine ? (int)gfx.MeasureString("23", timelineFont).Width + (int)gfx.MeasureString("00", normalFont).Width : 0;
-            gfx.Dispose();
+            timeMargin = MeasureTimeMargin();
             headerHeight = 2 + normalFont.Height;
             calendarNameHeight = 5 + headerFont.Height;
             // This strip has room for two all-day lines plus a 2 px border.
@@ -537,6 +535,18 @@ namespace PIMControls
 			// only in DETAILED.
 			if(viewType == ViewTypes.DETAILED)
 				ManageIntersections();
+		}
+
+		/// <summary>
+		/// Measures the width of the time line column: a large "23" plus a small "00", or zero
+		/// when the time line is hidden.
+		/// </summary>
+		private int MeasureTimeMargin()
+		{
+			Graphics gfx = CreateGraphics();
+			int margin = showTimeLine ? (int) gfx.MeasureString("23", timelineFont).Width + (int) gfx.MeasureString("00", normalFont).Width : 0;
+			gfx.Dispose();
+			return margin;
 		}
 
         #region Public interface
@@ -1609,9 +1619,7 @@ namespace PIMControls
 				// All sizes derived from the font are recalculated here in the same way as in
 				// Init.
 				timelineFont = new Font(normalFont.FontFamily, normalFont.Size * 1.8f);
-				Graphics gfx = CreateGraphics();
-				timeMargin = showTimeLine ? (int) gfx.MeasureString("23", timelineFont).Width + (int) gfx.MeasureString("00", normalFont).Width : 0;
-				gfx.Dispose();
+				timeMargin = MeasureTimeMargin();
 				headerHeight = 2 + normalFont.Height;
 				dayLineHeight = normalFont.Height + 6;
 				// After a font change, 48 of the new lines are needed for a full day.
@@ -1655,9 +1663,7 @@ namespace PIMControls
 			{ 
 				showTimeLine = value; 
 				// The time line margin only affects the layout after the next DisplayDays(true).
-				Graphics gfx = CreateGraphics();
-				timeMargin = showTimeLine ? (int) gfx.MeasureString("23", timelineFont).Width + (int) gfx.MeasureString("00", normalFont).Width : 0;
-				gfx.Dispose();
+				timeMargin = MeasureTimeMargin();
 			}
 		}
 
